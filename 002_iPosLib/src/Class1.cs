@@ -1,0 +1,11 @@
+namespace iPosLib
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class Class1
+    {
+
+        
+    }
+}
