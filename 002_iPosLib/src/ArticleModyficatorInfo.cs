@@ -24,9 +24,9 @@ namespace iPosLib
             return JsonConvert.SerializeObject(this);
         }
 
-        public static ArticleInfo Deserialize(string jsonString)
+        public static ArticleModyficatorInfo Deserialize(string jsonString)
         {
-            return JsonConvert.DeserializeObject<ArticleInfo>(jsonString);
+            return JsonConvert.DeserializeObject<ArticleModyficatorInfo>(jsonString);
         }
 
     }

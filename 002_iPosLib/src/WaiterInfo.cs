@@ -48,9 +48,9 @@ namespace iPosLib
             return JsonConvert.SerializeObject(this);
         }
 
-        public static CustomerInfo Deserialize(string jsonString)
+        public static WaiterInfo Deserialize(string jsonString)
         {
-            return JsonConvert.DeserializeObject<CustomerInfo>(jsonString);
+            return JsonConvert.DeserializeObject<WaiterInfo>(jsonString);
         }
 
 
