@@ -23,6 +23,11 @@ OUT=tests/bin/Debug/net48
 # --- spooler stand-in (stubs/winspool) ---
 
 # --- serial line stand-in (stubs/serial) ---
+gcc -shared -fPIC -o "$RUN/libptyserial.so" stubs/serial/ptyserial.c -ldl
+socat pty,raw,echo=0,link="$RUN/ttyWaga" pty,raw,echo=0,link="$RUN/ttyUrzadzenie" &
+PIDS+=($!)
+export SCALE_PORT="$RUN/ttyWaga" SCALE_DEVICE="$RUN/ttyUrzadzenie"
+for i in $(seq 50); do [ -e "$SCALE_DEVICE" ] && break; sleep 0.1; done
 
 # --- data server and GUS stand-in (stubs/Servers) ---
 
@@ -30,7 +35,7 @@ OUT=tests/bin/Debug/net48
 
 # --- tests ---
 set +e
-xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
+xvfb-run -a env LD_PRELOAD="$RUN/libptyserial.so" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
     "$OUT/Tests.dll" -parallel none -noshadow -xml "$RUN/results.xml"
 rc=$?
 set -e
