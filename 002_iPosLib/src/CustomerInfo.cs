@@ -25,17 +25,50 @@ namespace iPosLib
         public int remote_id { get; set; }
 
         /// <summary>
-        /// The try block is empty, so this always returns null whatever tax id is passed.
+        /// Adres usługi GUS BIR1.1 i klucz użytkownika (ustawiane przez program)
+        /// </summary>
+        public static string GusServer = "https://wyszukiwarkaregon.stat.gov.pl/wsBIR/UslugaBIRzewnPubl.svc";
+        public static string GusKey = "";
+
+        /// <summary>
+        /// Logs in to GUS BIR1.1 (Zaloguj) and looks the tax id up (DaneSzukajPodmioty); null when the
+        /// service fails or the reply holds no company.
         /// </summary>
         public static async Task<CustomerInfo> GetByNip(string Taxid)
         {
             try
             {
+                string sid = await GusCall("Zaloguj", "<ns:pKluczUzytkownika>" + System.Security.SecurityElement.Escape(GusKey) + "</ns:pKluczUzytkownika>", null);
+                string dane = await GusCall("DaneSzukajPodmioty", "<ns:pParametryWyszukiwania><dat:Nip>" + System.Security.SecurityElement.Escape(Taxid) + "</dat:Nip></ns:pParametryWyszukiwania>", sid);
+                return ParseGusString(dane);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.WriteLine("Wystąpił błąd GUS: " + ex, "iPosLib");
             }
             return null;
+        }
+
+        /// <summary>
+        /// Wywołanie SOAP 1.2 usługi GUS; zwraca tekst elementu {akcja}Result (odpowiedź jest MTOM multipart)
+        /// </summary>
+        static async Task<string> GusCall(string akcja, string parametry, string sid)
+        {
+            string ns = "http://CIS/BIR/PUBL/2014/07";
+            string soap = "<soap:Envelope xmlns:soap=\"http://www.w3.org/2003/05/soap-envelope\" xmlns:ns=\"" + ns + "\" xmlns:dat=\"" + ns + "/DataContract\">"
+                + "<soap:Header xmlns:wsa=\"http://www.w3.org/2005/08/addressing\"><wsa:To>" + GusServer + "</wsa:To><wsa:Action>" + ns + "/IUslugaBIRzewnPubl/" + akcja + "</wsa:Action></soap:Header>"
+                + "<soap:Body><ns:" + akcja + ">" + parametry + "</ns:" + akcja + "></soap:Body></soap:Envelope>";
+            using (var client = new System.Net.WebClient())
+            {
+                client.Encoding = System.Text.Encoding.UTF8;
+                client.Headers[System.Net.HttpRequestHeader.ContentType] = "application/soap+xml; charset=utf-8";
+                if (sid != null)
+                    client.Headers["sid"] = sid;
+                System.Diagnostics.Trace.WriteLine("Wysyłam request " + GusServer + "  " + akcja, "iPosLib");
+                string odp = await client.UploadStringTaskAsync(GusServer, soap);
+                var m = System.Text.RegularExpressions.Regex.Match(odp, "<(\\w+:)?" + akcja + "Result[^>]*>(.*?)</(\\w+:)?" + akcja + "Result>", System.Text.RegularExpressions.RegexOptions.Singleline);
+                return m.Success ? System.Net.WebUtility.HtmlDecode(m.Groups[2].Value) : "";
+            }
         }
 
         /// <summary>
