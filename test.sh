@@ -25,6 +25,10 @@ OUT=tests/bin/Debug/net48
 # --- serial line stand-in (stubs/serial) ---
 
 # --- data server and GUS stand-in (stubs/Servers) ---
+mono stubs/Servers/bin/Debug/net48/Servers.exe "$POS_PORT" tests/data/pos-seed.json > "$RUN/servers.log" 2>&1 &
+PIDS+=($!)
+export POS_SERVER=http://127.0.0.1:$POS_PORT
+for i in $(seq 50); do curl -s -o /dev/null "$POS_SERVER/articles" && break; sleep 0.2; done
 
 # --- MariaDB ---
 
