@@ -28,7 +28,7 @@ OUT=tests/bin/Debug/net48
 mono stubs/Servers/bin/Debug/net48/Servers.exe "$POS_PORT" tests/data/pos-seed.json > "$RUN/servers.log" 2>&1 &
 PIDS+=($!)
 export POS_SERVER=http://127.0.0.1:$POS_PORT
-for i in $(seq 50); do curl -s -o /dev/null "$POS_SERVER/articles" && break; sleep 0.2; done
+for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$POS_PORT) 2>/dev/null && break; sleep 0.2; done
 
 # --- MariaDB ---
 
