@@ -30,6 +30,10 @@ export SCALE_PORT="$RUN/ttyWaga" SCALE_DEVICE="$RUN/ttyUrzadzenie"
 for i in $(seq 50); do [ -e "$SCALE_DEVICE" ] && break; sleep 0.1; done
 
 # --- data server and GUS stand-in (stubs/Servers) ---
+mono stubs/Servers/bin/Debug/net48/Servers.exe "$POS_PORT" tests/data/pos-seed.json > "$RUN/servers.log" 2>&1 &
+PIDS+=($!)
+export POS_SERVER=http://127.0.0.1:$POS_PORT
+for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$POS_PORT) 2>/dev/null && break; sleep 0.2; done
 
 # --- MariaDB ---
 
