@@ -484,9 +484,9 @@ namespace DokumentLibraryCore
         //-----------
         public static MySql.Data.MySqlClient.MySqlConnection PolaczMySQL(string serwer, int port, string db, string user, string passwd)
         {
-            // Port is accepted but not placed in the connection string, so the driver default port
-            // is used. Open failures are not caught and reach the caller.
-            string sqlTxtConnection = "SERVER=" + serwer + ";DATABASE=" + db + ";UID=" + user + ";PASSWORD=" + passwd + ";SslMode = none;";
+            // The port goes into the connection string. Open failures are not caught and reach the
+            // caller.
+            string sqlTxtConnection = "SERVER=" + serwer + ";PORT=" + port + ";DATABASE=" + db + ";UID=" + user + ";PASSWORD=" + passwd + ";SslMode = none;";
             
             MySQLconnection = new MySql.Data.MySqlClient.MySqlConnection(sqlTxtConnection);
             MySQLconnection.Open();

@@ -350,7 +350,6 @@ namespace DokumentLibraryCore {
             if (jm != "")
             {
                 elm.UnitOfMeasure = jm;
-                elm.Code = jm;
             }
             var vat = getParametrPCMLine("Vat", line);
 
@@ -1006,7 +1005,7 @@ namespace DokumentLibraryCore {
                 currRow.TrN_NumerPelny = InvoiceNumber;
                 currRow.TrN_DataDok = InvoiceDate;
                 currRow.TrN_DataOpe = SalesDate;
-                currRow.TrN_DataDok = InvoicePaymentDueDate;
+                currRow.PaymentDueDate = InvoicePaymentDueDate;
 
               
               
