@@ -21,12 +21,31 @@ dotnet build RestTest.slnx -nologo -v q -clp:ErrorsOnly
 OUT=tests/bin/Debug/net48
 
 # --- spooler stand-in (stubs/winspool) ---
+gcc -shared -fPIC -O2 -o "$RUN/libwinspool.Drv.so" stubs/winspool/winspool.c
+for d in "$OUT" 003_RestTest/bin/Debug/net48 examples/*/bin/Debug/net48; do
+    if [ -d "$d" ]; then cp "$RUN/libwinspool.Drv.so" "$d/"; fi
+done
+export WINSPOOL_DIR=$RUN/spool
+mkdir -p "$WINSPOOL_DIR"
 
 # --- serial line stand-in (stubs/serial) ---
 
 # --- data server and GUS stand-in (stubs/Servers) ---
 
 # --- MariaDB ---
+mariadb-install-db --no-defaults --datadir="$RUN/mysql" --user=root --skip-test-db >"$RUN/mysql-install.log" 2>&1
+mariadbd --no-defaults --datadir="$RUN/mysql" --user=root --bind-address=127.0.0.1 --port="$MYSQL_PORT" \
+    --socket="$RUN/mysql.sock" --pid-file="$RUN/mysql.pid" --skip-name-resolve \
+    --old-mode=UTF8_IS_UTF8MB3,NO_NULL_COLLATION_IDS >"$RUN/mysql.log" 2>&1 &
+PIDS+=($!)
+for _ in $(seq 100); do
+    mariadb-admin --no-defaults --socket="$RUN/mysql.sock" -uroot ping >/dev/null 2>&1 && break
+    sleep 0.2
+done
+export MYSQL_DB=postest MYSQL_USER=postest MYSQL_PASSWORD=postest
+mariadb --no-defaults --socket="$RUN/mysql.sock" -uroot -e "CREATE DATABASE $MYSQL_DB;
+    CREATE USER '$MYSQL_USER'@'127.0.0.1' IDENTIFIED BY '$MYSQL_PASSWORD';
+    GRANT ALL ON $MYSQL_DB.* TO '$MYSQL_USER'@'127.0.0.1';"
 
 # --- tests ---
 set +e

@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace DokumentLibraryCore
@@ -9,7 +12,7 @@ namespace DokumentLibraryCore
     /// (s string, i int, d decimal, t DateTime); a trailing "?" leaves the column without a
     /// default, so reading it on a row that never set it throws as generated typed rows do.
     /// </summary>
-    public class TypedTable<TRow> : TypedTableBase<TRow> where TRow : DataRow
+    public class TypedTable<TRow> : DataTable, IEnumerable<TRow> where TRow : DataRow
     {
         private readonly Func<DataRowBuilder, TRow> nowyWiersz;
 
@@ -34,6 +37,10 @@ namespace DokumentLibraryCore
         public TRow this[int index] { get { return (TRow)Rows[index]; } }
 
         public TRow NewTypedRow() { return (TRow)NewRow(); }
+
+        public IEnumerator<TRow> GetEnumerator() { return Rows.Cast<TRow>().GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         protected override Type GetRowType() { return typeof(TRow); }
 
