@@ -223,7 +223,8 @@ namespace Tests
 
             Erp.conn = null;
             Erp.remoteConn = null;
-            var erp = new Erp { dokument = new dsDokument() };
+            var erp = new Erp { dokument = new dsDokument(), kontrahenci = new dsKontrahenci() };
+            Log.initLog(false, true, false, "test", 4, null);
             Erp.ERP = erp;
             var log = new StringWriter();
             var stary = Console.Out;
@@ -234,18 +235,11 @@ namespace Tests
             string txt = log.ToString();
             Assert.Equal(3, wynik);
             Assert.Contains("Brak schematu o id 99", txt);
+            Assert.Contains("Moduł dsKontrahenci (schemat 2, rodzaj 6) nie jest częścią tego programu", txt);
             Assert.Equal(2, txt.Split('\n').Count(l => l.Contains("Błąd schematu")));
             Assert.Equal(2, plik.Stan);
             Assert.Equal("FV/123/2024", erp.dokument.InvoiceNumber);
             Assert.Contains("Stan>2<", File.ReadAllText(dsPobieraniePlikow.getPath()));
-
-            erp.kontrahenci = new dsKontrahenci();
-            log = new StringWriter();
-            Console.SetOut(log);
-            try { Assert.Equal(0, erp.uruchomSchematy("2")); }
-            finally { Console.SetOut(stary); }
-            Assert.Contains("Moduł dsKontrahenci", log.ToString());
-            Assert.DoesNotContain("Błąd schematu", log.ToString());
         }
 
         [Fact]
