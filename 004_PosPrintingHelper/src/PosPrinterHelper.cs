@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 
 namespace PosPrintingHelper
@@ -19,11 +18,6 @@ namespace PosPrintingHelper
         static string drukarka = "";
         static Encoding kodowanie = Encoding.GetEncoding(852);
 
-        [DllImport("winspool.Drv", EntryPoint = "OpenPrinterA", CharSet = CharSet.Ansi, SetLastError = true)]
-        static extern bool OpenPrinter(string szPrinter, out IntPtr hPrinter, IntPtr pd);
-        [DllImport("winspool.Drv", EntryPoint = "ClosePrinter", SetLastError = true)]
-        static extern bool ClosePrinter(IntPtr hPrinter);
-
         static void dodaj(params byte[] b)
         {
             bufor.AddRange(b);
@@ -39,12 +33,12 @@ namespace PosPrintingHelper
             dodaj(ESC, (byte)'@');
             dodaj(ESC, (byte)'t', 18);
             IntPtr h;
-            if (!OpenPrinter(printerName, out h, IntPtr.Zero))
+            if (!RawPrinterHelper.OpenPrinter(printerName, out h, IntPtr.Zero))
             {
                 System.Diagnostics.Trace.WriteLine("Nie można otworzyć drukarki " + printerName, "PosPrinterHelper");
                 return false;
             }
-            ClosePrinter(h);
+            RawPrinterHelper.ClosePrinter(h);
             return true;
         }
 
