@@ -28,6 +28,9 @@ OUT=tests/bin/Debug/net48
 
 # --- MariaDB ---
 
+# --- fiscal printer stand-in ---
+export OICFP_JOURNAL="$RUN/oicfp-journal.txt"
+
 # --- tests ---
 set +e
 xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
