@@ -24,6 +24,8 @@ namespace RestTest
         public Form1()
         {
             Text = "RestTest";
+            CustomerInfo.GusServer = Properties.Settings.Default.GusServer;
+            CustomerInfo.GusKey = Properties.Settings.Default.GusKey;
             ClientSize = new Size(640, 480);
             if (File.Exists(plikDrukarek))
             {
