@@ -1,0 +1,30 @@
+#!/usr/bin/env bash
+# Starts RestTest with its stand-ins: the data server and GUS (stubs/Servers, on 127.0.0.1:$POS_PORT, seeded
+# from 003_RestTest/start-seed.json), the print spooler (stubs/winspool: printer "Bonowa" is the folder
+# $WINSPOOL_DIR/Bonowa) and the fiscal printer's journal ($OICFP_JOURNAL). The window opens on the X
+# display $XDISPLAY (default :99), an Xvfb started here; e.g. DISPLAY=:99 import -window root shot.png.
+set -euo pipefail
+cd "$(dirname "$0")"
+TOP=$(pwd)
+export MONO_IOMAP=all
+export POS_PORT=${POS_PORT:-18080}
+export WINSPOOL_DIR=${WINSPOOL_DIR:-$TOP/run/spool}
+export OICFP_JOURNAL=${OICFP_JOURNAL:-$TOP/run/oicfp-journal.txt}
+XDISPLAY=${XDISPLAY:-:99}
+BIN=003_RestTest/bin/Debug/net48
+
+dotnet build RestTest.slnx -nologo -v q -clp:ErrorsOnly
+gcc -shared -fPIC -o "$BIN/libwinspool.Drv.so" stubs/winspool/winspool.c
+mkdir -p "$TOP/run" "$WINSPOOL_DIR/Bonowa"
+cp -n 003_RestTest/dsZamowienia.xml "$BIN/"
+
+PIDS=()
+trap 'kill "${PIDS[@]}" 2>/dev/null || true' EXIT
+mono stubs/Servers/bin/Debug/net48/Servers.exe "$POS_PORT" 003_RestTest/start-seed.json > "$TOP/run/servers.log" 2>&1 &
+PIDS+=($!)
+Xvfb "$XDISPLAY" -screen 0 1024x768x24 > "$TOP/run/xvfb.log" 2>&1 &
+PIDS+=($!)
+for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$POS_PORT) 2>/dev/null && break; sleep 0.2; done
+echo "RestTest on DISPLAY=$XDISPLAY; spooler $WINSPOOL_DIR; fiscal journal $OICFP_JOURNAL; data server http://127.0.0.1:$POS_PORT"
+cd "$BIN"
+DISPLAY=$XDISPLAY mono RestTest.exe
