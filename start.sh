@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts RestTest with its stand-ins: the data server and GUS (stubs/Servers, on 127.0.0.1:$POS_PORT, seeded
+# Starts RestTest with its stand-ins: the data server and GUS (stubs/Servers, on 127.0.0.1:18080, seeded
 # from 003_RestTest/start-seed.json), the print spooler (stubs/winspool: printer "Bonowa" is the folder
 # $WINSPOOL_DIR/Bonowa) and the fiscal printer's journal ($OICFP_JOURNAL). The window opens on the X
 # display $XDISPLAY (default :99), an Xvfb started here; e.g. DISPLAY=:99 import -window root shot.png.
@@ -7,7 +7,8 @@ set -euo pipefail
 cd "$(dirname "$0")"
 TOP=$(pwd)
 export MONO_IOMAP=all
-export POS_PORT=${POS_PORT:-18080}
+# the port of Settings.SerwerDanych and GusServer (user settings, default http://127.0.0.1:18080)
+POS_PORT=18080
 export WINSPOOL_DIR=${WINSPOOL_DIR:-$TOP/run/spool}
 export OICFP_JOURNAL=${OICFP_JOURNAL:-$TOP/run/oicfp-journal.txt}
 XDISPLAY=${XDISPLAY:-:99}
