@@ -56,6 +56,9 @@ mariadb --no-defaults --socket="$RUN/mysql.sock" -uroot -e "CREATE DATABASE $MYS
     CREATE USER '$MYSQL_USER'@'127.0.0.1' IDENTIFIED BY '$MYSQL_PASSWORD';
     GRANT ALL ON $MYSQL_DB.* TO '$MYSQL_USER'@'127.0.0.1';"
 
+# --- fiscal printer stand-in ---
+export OICFP_JOURNAL="$RUN/oicfp-journal.txt"
+
 # --- tests ---
 set +e
 xvfb-run -a env LD_PRELOAD="$RUN/libptyserial.so" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
