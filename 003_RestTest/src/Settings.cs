@@ -18,9 +18,9 @@ namespace RestTest.Properties
 
         [UserScopedSetting, DefaultSettingValue("http://127.0.0.1:18080")]
         public string SerwerDanych { get { return (string)this["SerwerDanych"]; } set { this["SerwerDanych"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("http://127.0.0.1:18080/wsBIR/UslugaBIRzewnPubl.svc")]
+        [UserScopedSetting, DefaultSettingValue("https://wyszukiwarkaregon.stat.gov.pl/wsBIR/UslugaBIRzewnPubl.svc")]
         public string GusServer { get { return (string)this["GusServer"]; } set { this["GusServer"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("abcde12345abcde12345")]
+        [UserScopedSetting, DefaultSettingValue("")]
         public string GusKey { get { return (string)this["GusKey"]; } set { this["GusKey"] = value; } }
         [UserScopedSetting, DefaultSettingValue("127.0.0.1")]
         public string SqlServer { get { return (string)this["SqlServer"]; } set { this["SqlServer"] = value; } }
