@@ -8,7 +8,7 @@ cd "$(dirname "$0")"
 TOP=$(pwd)
 export MONO_IOMAP=all
 # the port of Settings.SerwerDanych and GusServer (user settings, default http://127.0.0.1:18080)
-POS_PORT=${POS_PORT:-18080}
+POS_PORT=18080
 export WINSPOOL_DIR=${WINSPOOL_DIR:-$TOP/run/spool}
 export OICFP_JOURNAL=${OICFP_JOURNAL:-$TOP/run/oicfp-journal.txt}
 XDISPLAY=${XDISPLAY:-:99}
