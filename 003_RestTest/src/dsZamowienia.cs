@@ -1,5 +1,5 @@
-using System;
 using System.Data;
+using DokumentLibraryCore;
 
 namespace RestTest
 {
@@ -37,60 +37,41 @@ namespace RestTest
             return text;
         }
 
-        public class DrukarkiZamowienDataTable : TypedTableBase<DrukarkiZamowienRow>
+        public class DrukarkiZamowienDataTable : TypedTable<DrukarkiZamowienRow>
         {
-            public DrukarkiZamowienDataTable()
+            public DrukarkiZamowienDataTable() : base("DrukarkiZamowien", b => new DrukarkiZamowienRow(b),
+                "Type:i", "PrinterName:s", "Port:s", "Driver:s", "LineLength:i", "Stawki:s")
             {
-                TableName = "DrukarkiZamowien";
-                Columns.Add("Type", typeof(int)).DefaultValue = 0;
-                Columns.Add("PrinterName", typeof(string)).DefaultValue = "";
-                Columns.Add("Port", typeof(string)).DefaultValue = "";
-                Columns.Add("Driver", typeof(string)).DefaultValue = "";
-                Columns.Add("LineLength", typeof(int)).DefaultValue = 40;
-                Columns.Add("Stawki", typeof(string)).DefaultValue = "";
+                Columns["LineLength"].DefaultValue = 40;
             }
-            public int Count { get { return Rows.Count; } }
-            public DrukarkiZamowienRow this[int index] { get { return (DrukarkiZamowienRow)Rows[index]; } }
-            public DrukarkiZamowienRow NewDrukarkiZamowienRow() { return (DrukarkiZamowienRow)NewRow(); }
+            public DrukarkiZamowienRow NewDrukarkiZamowienRow() { return NewTypedRow(); }
             public void AddDrukarkiZamowienRow(DrukarkiZamowienRow row) { Rows.Add(row); }
-            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) { return new DrukarkiZamowienRow(builder); }
-            protected override Type GetRowType() { return typeof(DrukarkiZamowienRow); }
         }
 
-        public class DrukarkiZamowienRow : DataRow
+        public class DrukarkiZamowienRow : TypedRow
         {
             internal DrukarkiZamowienRow(DataRowBuilder rb) : base(rb) { }
-            public int Type { get { return (int)this["Type"]; } set { this["Type"] = value; } }
-            public string PrinterName { get { return (string)this["PrinterName"]; } set { this["PrinterName"] = value; } }
-            public string Port { get { return (string)this["Port"]; } set { this["Port"] = value; } }
-            public string Driver { get { return (string)this["Driver"]; } set { this["Driver"] = value; } }
-            public int LineLength { get { return (int)this["LineLength"]; } set { this["LineLength"] = value; } }
-            public string Stawki { get { return (string)this["Stawki"]; } set { this["Stawki"] = value; } }
+            public int Type { get => G<int>(); set => S(value); }
+            public string PrinterName { get => G<string>(); set => S(value); }
+            public string Port { get => G<string>(); set => S(value); }
+            public string Driver { get => G<string>(); set => S(value); }
+            public int LineLength { get => G<int>(); set => S(value); }
+            public string Stawki { get => G<string>(); set => S(value); }
         }
 
-        public class WagiDataTable : TypedTableBase<WagiRow>
+        public class WagiDataTable : TypedTable<WagiRow>
         {
-            public WagiDataTable()
-            {
-                TableName = "Wagi";
-                Columns.Add("Port", typeof(string)).DefaultValue = "";
-                Columns.Add("ScaleNumber", typeof(int)).DefaultValue = 0;
-                Columns.Add("LastRes", typeof(decimal)).DefaultValue = 0m;
-            }
-            public int Count { get { return Rows.Count; } }
-            public WagiRow this[int index] { get { return (WagiRow)Rows[index]; } }
-            public WagiRow NewWagiRow() { return (WagiRow)NewRow(); }
+            public WagiDataTable() : base("Wagi", b => new WagiRow(b), "Port:s", "ScaleNumber:i", "LastRes:d") { }
+            public WagiRow NewWagiRow() { return NewTypedRow(); }
             public void AddWagiRow(WagiRow row) { Rows.Add(row); }
-            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) { return new WagiRow(builder); }
-            protected override Type GetRowType() { return typeof(WagiRow); }
         }
 
-        public class WagiRow : DataRow
+        public class WagiRow : TypedRow
         {
             internal WagiRow(DataRowBuilder rb) : base(rb) { }
-            public string Port { get { return (string)this["Port"]; } set { this["Port"] = value; } }
-            public int ScaleNumber { get { return (int)this["ScaleNumber"]; } set { this["ScaleNumber"] = value; } }
-            public decimal LastRes { get { return (decimal)this["LastRes"]; } set { this["LastRes"] = value; } }
+            public string Port { get => G<string>(); set => S(value); }
+            public int ScaleNumber { get => G<int>(); set => S(value); }
+            public decimal LastRes { get => G<decimal>(); set => S(value); }
         }
     }
 }
