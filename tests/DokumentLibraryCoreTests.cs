@@ -151,7 +151,7 @@ namespace Tests
             DokumentLibraryCore.Properties.Settings1.Default.ZebraTemDir = tmp;
             DokumentLibraryCore.Properties.Settings1.Default.ZebraPrinterName = "ZebraTest";
             File.WriteAllText(Path.Combine(tmp, "wzor.prn"),
-                "^XA[[NAZWA:1]]/[[NAZWA:2]]/[[NAZWA:3]]/[[NAZWA:4]]|[[MA:3]]|[[MA:2]]|[[MA:1]]|[[MA:0]]|[[MA]]|[[KOD]]|[[EAN]]|[[PARTIA]]|[[TERMIN]]|[[TAB:1]]|[[TAB:2]]|[[TAB:3]]|[[SKLAD:1]]^XZ");
+                "^XA[[NAZWA:1]]/[[NAZWA:2]]/[[NAZWA:3]]/[[NAZWA:4]]|[[MA:3]]|[[MA:2]]|[[MA:1]]|[[MA:0]]|[[MA]]|[[KOD]]|[[EAN]]|[[PARTIA]]|[[TERMIN]]|[[CENA]]|[[TAB:1]]|[[TAB:2]]|[[TAB:3]]|[[SKLAD:1]]^XZ");
             var t = new dsTowary();
             var row = t.Towary.NewTowaryRow();
             row.Name = "Käse Żółty\nGröße|B=\"1\"";
@@ -159,6 +159,7 @@ namespace Tests
             row.EAN = "5901234123457";
             row.ExtId = "P/7";
             row.Weight = 1.2346m;
+            row.Price = 12.5m;
             row.Description = "Białko 20g\r\nTłuszcz 5g|Mleko, sól";
             row.Parm1 = "";
             t.Towary.AddTowaryRow(row);
@@ -167,7 +168,7 @@ namespace Tests
             string[] pliki = Directory.GetFiles(dir);
             Assert.Single(pliki);
             Assert.Equal("^XAK\\84se Zolty/Gr\\94\\E1e/B_1_/|1.235 kg|1.23 kg|1.2 kg|1 kg|1.2346 kg|K\\8E1|5901234123457|P/7|"
-                + DateTime.Today.ToShortDateString() + "|Bialko 20g|Tluszcz 5g||Mleko, sol^XZ", File.ReadAllText(pliki[0]));
+                + DateTime.Today.ToShortDateString() + "|12.50|Bialko 20g|Tluszcz 5g||Mleko, sol^XZ", File.ReadAllText(pliki[0]));
             Assert.Empty(Directory.GetFiles(tmp, "tmp_*"));
 
             DokumentLibraryCore.Properties.Settings1.Default.ZebraPrinterName = "NieMaTakiej";
@@ -235,6 +236,7 @@ namespace Tests
             string txt = log.ToString();
             Assert.Equal(3, wynik);
             Assert.Contains("Brak schematu o id 99", txt);
+            Assert.DoesNotContain("błąd podczas wykonywania zapytania", txt);
             Assert.Contains("Moduł dsKontrahenci (schemat 2, rodzaj 6) nie jest częścią tego programu", txt);
             Assert.Equal(2, txt.Split('\n').Count(l => l.Contains("Błąd schematu")));
             Assert.Equal(2, plik.Stan);

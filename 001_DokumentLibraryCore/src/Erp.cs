@@ -195,7 +195,7 @@ namespace DokumentLibraryCore
             // end, so an exception thrown by a handler leaves the row at status 1.
             int syncId = StartSynchronizacjaDB(schemat, getOperator().Id);
 
-            if (schemat.Isc_PreQuery != null || schemat.Isc_PreQuery!="")
+            if (schemat.Isc_PreQuery != null && schemat.Isc_PreQuery!="")
             {
                 // Establishes remoteConn, which falls back to conn when no remote server is set,
                 // so the pre-query has a connection to run on.

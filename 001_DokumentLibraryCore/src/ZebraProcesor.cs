@@ -140,6 +140,7 @@ namespace DokumentLibraryCore
                     szablon = szablon.Replace(PRM + KOD + SRM, kod);
                     szablon = szablon.Replace(PRM + SERIAL + SRM, serial);
                     szablon = szablon.Replace(PRM + DUEDATE + SRM, dueDate.ToShortDateString());
+                    szablon = szablon.Replace(PRM + PRINCE + SRM, price.ToString("N2"));
                    
                         //wstawianie nazwy
                         string[] nazwa = name.Split(new string[] { "\r\n", "\r", "\n", "|" }, StringSplitOptions.None);
