@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text;
 
 namespace PosPrintingHelper
@@ -85,16 +84,7 @@ namespace PosPrintingHelper
         {
             dodaj(LF, LF, LF);
             dodaj(GS, (byte)'V', 66, 0);
-            string plik = Path.GetTempFileName();
-            try
-            {
-                File.WriteAllBytes(plik, bufor.ToArray());
-                return RawPrinterHelper.SendFileToPrinter(drukarka, plik, 1);
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
+            return RawPrinterHelper.SendBytesToPrinter(drukarka, bufor.ToArray());
         }
     }
 }
