@@ -72,26 +72,25 @@ namespace Tests
         }
 
         [Fact]
-        public void Ecod_BadFileIsSwallowed()
+        public void Ecod_BadFileReachesTheCaller()
         {
             string zly = Path.Combine(tmp, "zly.xml");
             File.WriteAllText(zly, "<Document-Invoice><Invoice-Header><InvoiceNumber>X</Invo");
             var d = new dsDokument();
-            d.readFileECOD(zly);
+            Assert.Throws<InvalidDataException>(() => d.readFileECOD(zly));
             Assert.Null(d.InvoiceNumber);
-            Assert.Equal(0, d.Elements.Count);
 
-            // A well-formed file without a summary keeps what was read before the failure.
+            // A well-formed file without a summary is not taken as a whole document.
             string bez = Path.Combine(tmp, "bez.xml");
             File.WriteAllText(bez, File.ReadAllText(Path.Combine(Data, "ecod.xml")).Replace("Invoice-Summary", "Brak"));
-            d.readFileECOD(bez);
-            Assert.Equal(2, d.Elements.Count);
-            Assert.Equal(0m, d.TotalNetAmount);
+            Assert.Throws<InvalidDataException>(() => d.readFileECOD(bez));
         }
 
         [Fact]
         public void PcMarket_ReadGrossPriceKeepsCodeAndSaveRoundTrip()
         {
+            // quantities are written with a dot, whatever the machine's culture
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pl-PL");
             string plik = Path.Combine(tmp, "pz.txt");
             File.WriteAllLines(plik, new[] {
                 "NrDok:PZ 15/2024", "Data:05.03.2024", "NazwaWystawcy:Piekarnia Żytnia", "NIPWystawcy:5260000000",
@@ -109,6 +108,8 @@ namespace Tests
             Assert.Equal("5900000000011", chleb.Code);
             Assert.Equal("szt", chleb.UnitOfMeasure);
             Assert.Equal(2.50m, chleb.InvoiceUnitNetPrice);
+            Assert.Equal(7.50m, chleb.NetAmount);
+            Assert.Equal(3m, chleb.InvoiceQuantity);
             Assert.Equal(4.00m, chleb.SellPrice);
             Assert.Equal(10.00m, d.Elements[1].InvoiceUnitNetPrice);
 
@@ -120,6 +121,7 @@ namespace Tests
             var d2 = new dsDokument();
             d2.readFilePCMarket(zapis);
             Assert.Equal(new[] { 3m, 1.5m }, d2.Elements.Select(e => e.InvoiceQuantity).ToArray());
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         }
 
         [Fact]
@@ -137,6 +139,10 @@ namespace Tests
             Assert.Equal(2.50m, d.Elements[0].InvoiceUnitNetPrice);
             Assert.Equal(12.30m, d.Elements[1].InvoiceUnitNetPrice);
             Assert.Contains("Linia:Kod{5900000000035}Nazwa{Woda}Ilosc{4.00}Cena{n0.99}", File.ReadAllText(Path.Combine(tmp, "Doc_INW_8.txt")));
+
+            // without a document-number column the whole file is one document
+            dsDokument.readKolektor(csv, 0, 1, 2, 3, -1, true, false, "INW", wyj, false, null);
+            Assert.Equal(3, File.ReadAllLines(Path.Combine(tmp, "Doc_INW.txt"), Encoding.GetEncoding(28592)).Count(l => l.StartsWith("Linia:")));
 
             var k = new dsDokument();
             k.readKolektor(csv, 0, 1, 2, -1, false);
@@ -217,6 +223,11 @@ namespace Tests
             dodaj(2, 6, 0, "", "");
             dodaj(3, 1, (int)dsSchematyImportu.TypSchematu.ECOD, "", "");
             s.WriteXml(dsSchematyImportu.getPath());
+            dsPobieraniePlikow.PP.Pliki.Clear();
+            var zly = dsPobieraniePlikow.PP.Pliki.NewPlikiRow();
+            zly.SciezkaPliku = Path.Combine(tmp, "brak.xml");
+            zly.Stan = 1;
+            dsPobieraniePlikow.PP.Pliki.AddPlikiRow(zly);
             var plik = dsPobieraniePlikow.PP.Pliki.NewPlikiRow();
             plik.SciezkaPliku = Path.Combine(Data, "ecod.xml");
             plik.Stan = 1;
@@ -234,11 +245,14 @@ namespace Tests
             try { wynik = erp.uruchomSchematy("1,99,6x,2,3"); }
             finally { Console.SetOut(stary); }
             string txt = log.ToString();
-            Assert.Equal(3, wynik);
+            Assert.Equal(4, wynik);
             Assert.Contains("Brak schematu o id 99", txt);
             Assert.DoesNotContain("błąd podczas wykonywania zapytania", txt);
             Assert.Contains("Moduł dsKontrahenci (schemat 2, rodzaj 6) nie jest częścią tego programu", txt);
             Assert.Equal(2, txt.Split('\n').Count(l => l.Contains("Błąd schematu")));
+            // a file that can't be read is logged, stays waiting and doesn't stop the next one
+            Assert.Contains("Błąd przetwarzania pliku " + zly.SciezkaPliku, txt);
+            Assert.Equal(1, zly.Stan);
             Assert.Equal(2, plik.Stan);
             Assert.Equal("FV/123/2024", erp.dokument.InvoiceNumber);
             Assert.Contains("Stan>2<", File.ReadAllText(dsPobieraniePlikow.getPath()));
@@ -263,6 +277,23 @@ namespace Tests
             Assert.NotNull(Erp.conn);
             Erp.conn = null;
             dsDokument.PreExecquteQuery(null, "select 1");
+
+            // a file saved without the export flag, or no header and no selection, marks nothing
+            var d = new dsDokument { TrNId = 5 };
+            d.Elements.AddElementsRow(d.Elements.NewElementsRow());
+            Log.initLog(false, true, false, "test", 4, null);
+            var log = new StringWriter();
+            var stary = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                d.savePCMFormat(Path.Combine(tmp, "bez_eksportu.txt"), false);
+                d.setNagasExported(null, 0, "");
+                Assert.DoesNotContain("Błąd oznaczania", log.ToString());
+                d.setNagasExported(null, 5, "");
+            }
+            finally { Console.SetOut(stary); }
+            Assert.Contains("Błąd oznaczania", log.ToString());
         }
 
         [Fact]
@@ -300,6 +331,7 @@ namespace Tests
 
             Assert.Equal("A&B c", Erp.StripHTML("<p class=\"x\">A&amp;B</p> c"));
             Assert.Equal(3, dsDokument.uruchomProgram("/bin/sh", "-c \"exit 3\""));
+            Assert.Equal(0, dsDokument.uruchomProgram("/bin/sh", "-c \"sleep 1\"", false));
         }
     }
 }

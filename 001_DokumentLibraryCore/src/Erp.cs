@@ -334,11 +334,11 @@ namespace DokumentLibraryCore
 
             bool retval = false;
 
-            // An existing connection that is not open is closed before being replaced; an open one
-            // is not closed before conn is reassigned.
+            // An open existing connection is closed before being replaced, unless it is shared as
+            // remoteConn.
             if (conn != null)
             {
-                if (!conn.State.Equals(ConnectionState.Open))
+                if (conn.State.Equals(ConnectionState.Open) && conn != remoteConn)
                 {
                     conn.Close();
                 }
@@ -405,11 +405,11 @@ namespace DokumentLibraryCore
         {
             
             bool retval = false;
-            // An open previous remote connection is closed before replacement; when it was the
-            // shared conn, that closes the main connection as well.
+            // An open previous remote connection is closed before replacement, unless it is the
+            // shared main connection, which stays open.
             if (remoteConn != null)
             {
-                if (remoteConn.State == ConnectionState.Open)
+                if (remoteConn.State == ConnectionState.Open && remoteConn != conn)
                 {
                     remoteConn.Close();
                 }

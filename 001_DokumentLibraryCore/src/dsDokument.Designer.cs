@@ -58,7 +58,8 @@ namespace DokumentLibraryCore {
             if( Elements.Count >0)
             { 
                 var encoding = System.Text.Encoding.GetEncoding(28592);
-                System.IO.TextWriter sw = new System.IO.StreamWriter(filePath, false, encoding);
+                using (System.IO.TextWriter sw = new System.IO.StreamWriter(filePath, false, encoding))
+                {
                 sw.WriteLine("TypPolskichLiter: LA");
                 sw.WriteLine("IloscLinii:"+ Elements.Count);
                 foreach (ElementsRow elm in Elements)
@@ -108,6 +109,8 @@ namespace DokumentLibraryCore {
                     sw.WriteLine(linia);
                 }
                 sw.Close();
+                }
+               if (markasexported)
                setNagasExported(Erp.conn, TrNId, Zaznaczenia);
 
 
@@ -129,11 +132,11 @@ namespace DokumentLibraryCore {
             {
                 string[] columts = line.Split(',');
                 ElementsRow elm;
-                if (nrdokIx >= 0)
+                if (nrdokIx >= 0 || tmp == null)
                 {
 
-                    string nrDokumentu = (numerTxtDokumentu + "_" + columts[nrdokIx].Trim());
-                    if (prevNrDok != nrDokumentu)
+                    string nrDokumentu = nrdokIx >= 0 ? (numerTxtDokumentu + "_" + columts[nrdokIx].Trim()) : numerTxtDokumentu;
+                    if (prevNrDok != nrDokumentu || tmp == null)
                     {
 
                         if(tmp != null)
@@ -357,7 +360,7 @@ namespace DokumentLibraryCore {
             {
                 try
                 {
-                    elm.TaxRate = decimal.Parse(vat);
+                    elm.TaxRate = decimal.Parse(vat, System.Globalization.CultureInfo.GetCultureInfo("en-US"));
                 }
                 catch { }
             }
@@ -367,7 +370,7 @@ namespace DokumentLibraryCore {
             {
                 try
                 {
-                    elm.InvoiceQuantity = decimal.Parse(ilosc);
+                    elm.InvoiceQuantity = decimal.Parse(ilosc, System.Globalization.CultureInfo.GetCultureInfo("en-US"));
                 }
                 catch { }
             }
@@ -399,7 +402,7 @@ namespace DokumentLibraryCore {
                 try
                 {
                      string netStr = netto.Substring(1, netto.Length - 1);
-                    elm.NetAmount = decimal.Parse(netStr, System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+                    elm.NetAmount = decimal.Parse(netStr, System.Globalization.CultureInfo.GetCultureInfo("en-US")) * elm.InvoiceQuantity;
    
 
                 }catch { }
@@ -654,7 +657,8 @@ namespace DokumentLibraryCore {
 
                 #endregion
             }
-            catch(Exception) {
+            catch(Exception ex) {
+                throw new System.IO.InvalidDataException("Błędny plik ECOD " + filePath, ex);
             }
 
         }
@@ -685,7 +689,7 @@ namespace DokumentLibraryCore {
                     Process.WaitForExit();
                 }
 
-                ExitCode = Process.ExitCode;
+                ExitCode = waitForExit ? Process.ExitCode : 0;
             }
             return ExitCode;
         }
@@ -796,6 +800,10 @@ namespace DokumentLibraryCore {
                     string1 += " FROM  cdn. RptZaznaczenia2 where RPZ2_GIDNumer = TrN_TrNId and  RpZ2_GUID = @Zaznaczenia";
                     useZaznaczenia = true;
                 }
+                else
+                {
+                    return;
+                }
             }
 
             var sqlExport = new System.Data.SqlClient.SqlCommand(string1, conn);
@@ -807,7 +815,10 @@ namespace DokumentLibraryCore {
             {
                 sqlExport.ExecuteScalar();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Log.LogAdd("Błąd oznaczania dokumentów jako wyeksportowane " + ex.Message, 2);
+            }
 
         }
 
@@ -921,9 +932,9 @@ namespace DokumentLibraryCore {
             {
                 lines = iPosLib.LineInfo.getListForDocument(serwer, doc_id);
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Trace.WriteLine("Błąd pobierania pozycji dokumentu: " + doc_id + " " + ex.Message, "iPos");
             }
 
             if (lines.Count == 0)
@@ -1126,7 +1137,14 @@ namespace DokumentLibraryCore {
 
                 foreach (dsPobieraniePlikow.PlikiRow plik in dsPobieraniePlikow.PP.Pliki.Select("Stan = 1"))
                     {
-                        procesujPlik(plik.SciezkaPliku, false, false, schemat, pokazEkran, docForm);
+                        try
+                        {
+                            procesujPlik(plik.SciezkaPliku, false, false, schemat, pokazEkran, docForm);
+                        }
+                        catch (Exception ex)
+                        {
+                            DokumentLibraryCore.Log.LogAdd("Błąd przetwarzania pliku " + plik.SciezkaPliku + ": " + ex.Message, 2);
+                        }
 
 
                 }
