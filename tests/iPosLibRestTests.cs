@@ -130,6 +130,15 @@ namespace Tests
             Assert.Equal("sala", back.posgroup);
             Assert.Equal(120.5m, back.totalReport);
             Assert.Equal(3, Assert.Single(back.resoult).count);
+
+            // a server that stores the report and answers with an empty body
+            var l = new HttpListener();
+            l.Prefixes.Add("http://127.0.0.1:18099/");
+            l.Start();
+            var odp = System.Threading.Tasks.Task.Run(() => { var c = l.GetContext(); c.Response.StatusCode = 200; c.Response.Close(); });
+            Assert.Equal(r._id, ReportDocInfo.sendReport(r, "http://127.0.0.1:18099"));
+            odp.Wait();
+            l.Stop();
         }
 
         [Fact]

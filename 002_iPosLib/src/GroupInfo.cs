@@ -61,7 +61,7 @@ namespace iPosLib
             {
                 IRestResponse<GroupInfo> response = client.Execute<GroupInfo>(request);
                 GroupInfo row = response.Data;
-                Trace.WriteLine("Otrzymałem odpowiedź " + row.ToJsonString(), "iPosLib");
+                Trace.WriteLine("Otrzymałem odpowiedź " + row?.ToJsonString(), "iPosLib");
                 // Reports an empty response as null rather than returning an id.
                 if (row == null) { Trace.WriteLine("Wystąpił jakiś błąd, pusta odpowiedź ", "iPosLib"); return null; }
                 return row._id;

@@ -98,8 +98,8 @@ namespace iPosLib
         }
 
         /// <summary>
-        /// Same create/update rule as the other records: empty _id gives PUT on /orders, otherwise
-        /// POST on /orders/{id}.
+        /// Same create/update rule as docs, customers, payments and workers: empty _id gives PUT on
+        /// /orders, otherwise POST on /orders/{id}.
         /// </summary>
         public static string sendDocument(OrderInfo order, string server)
         {

@@ -61,9 +61,8 @@ namespace iPosLib
             {
                 var response = client.Execute<PaymentInfo>(request);
                 PaymentInfo data = response.Data;
-                // A null data throws here before the null check below runs, so an empty reply ends
-                // in the catch and returns null.
-                System.Diagnostics.Trace.WriteLine("Otrzymałem odpowiedź " + data.ToJsonString(), "iPosLib");
+                // An empty reply is reported by the null check below and returns null.
+                System.Diagnostics.Trace.WriteLine("Otrzymałem odpowiedź " + data?.ToJsonString(), "iPosLib");
                 // Unlike customers, the returned id always comes from the server reply, both for
                 // create and update.
                 if (data == null)

@@ -115,7 +115,12 @@ namespace iPosLib
 
                 IRestResponse<ReportDocInfo> response = client.Execute<ReportDocInfo>(request);
                 ReportDocInfo row = response.Data;
-                Trace.WriteLine("Otrzymałem odpowiedź " + row.ToJsonString(), "iPosLib");
+                Trace.WriteLine("Otrzymałem odpowiedź " + response.Content, "iPosLib");
+                // The report is stored when the server accepts the PUT, whatever the reply's body.
+                if ((int)response.StatusCode / 100 != 2)
+                {
+                    return null;
+                }
                 if (isPost)
                 {
                     return row._id;

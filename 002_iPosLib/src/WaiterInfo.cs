@@ -81,7 +81,7 @@ namespace iPosLib
             {
                 IRestResponse<WaiterInfo> response = client.Execute<WaiterInfo>(request);
                 WaiterInfo row = response.Data;
-                Trace.WriteLine("Otrzymałem odpowiedź " + row._id, "iPosLib");
+                Trace.WriteLine("Otrzymałem odpowiedź " + row?._id, "iPosLib");
                 if (row == null) { Trace.WriteLine("Wystąpił jakiś błąd, pusta odpowiedź ", "iPosLib"); return null; }
                 return row._id;
             }

@@ -56,9 +56,8 @@ namespace iPosLib
             {
                 var response = client.Execute<WorkerInfo>(request);
                 WorkerInfo data = response.Data;
-                // data.ToJsonString throws before the null check when the reply is empty, so that
-                // case leaves through the catch and returns null.
-                System.Diagnostics.Trace.WriteLine("Otrzymałem odpowiedź " + data.ToJsonString(), "iPosLib");
+                // An empty reply is reported by the null check and returns null.
+                System.Diagnostics.Trace.WriteLine("Otrzymałem odpowiedź " + data?.ToJsonString(), "iPosLib");
                 if (data == null)
                 {
                     System.Diagnostics.Trace.WriteLine("Wystąpił jakiś błąd, pusta odpowiedź ", "iPosLib");
