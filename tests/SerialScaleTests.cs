@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using RestTest;
 using Xunit;
 
@@ -48,11 +50,30 @@ namespace Tests
                 Assert.Equal(1.250m, row.LastRes);
 
                 Przyslij(scale, waga, Ramka("0x.2,5"));
+                Assert.Single(wyniki);
+                Assert.Equal(1.250m, row.LastRes);
+
+                Przyslij(scale, waga, Ramka("02.500"));
                 Assert.Equal(2, wyniki.Count);
-                Assert.Equal(0m, wyniki[1].Value);
-                Assert.Equal(0m, row.LastRes);
+                Assert.Equal(2.5m, wyniki[1].Value);
             }
             scale.close();
+        }
+
+        [Fact]
+        public void ScaleFormShowsWeightsPast0To100AndAMissingPortIsAnError()
+        {
+            using (ScaleForm okno = new ScaleForm())
+            {
+                NumericUpDown pole = okno.Controls.OfType<NumericUpDown>().Single();
+                foreach (decimal w in new[] { 150.25m, -1.5m })
+                {
+                    typeof(ScaleForm).GetMethod("scale_ZmianaStatusu", Prywatne).Invoke(okno, new object[] { okno.scale, new SerialScale.ScaleResoultArgs(w, 1, "") });
+                    Assert.Equal(w, pole.Value);
+                }
+                okno.scale.Com = "/brak/ttyWaga";
+                Assert.ThrowsAny<Exception>(() => okno.scale.askScale(""));
+            }
         }
 
         static byte[] Ramka(string weight)

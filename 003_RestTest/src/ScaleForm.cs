@@ -15,8 +15,10 @@ namespace RestTest
 
         public static void runScale()
         {
-            ScaleForm Form1 = new ScaleForm();
-            Form1.ShowDialog();
+            using (ScaleForm Form1 = new ScaleForm())
+            {
+                Form1.ShowDialog();
+            }
         }
 
         public SerialScale scale = new SerialScale();
@@ -40,7 +42,8 @@ namespace RestTest
             }
             else
             {
-                // NumericUpDown throws if the value is outside its Minimum/Maximum range.
+                // NumericUpDown throws if the value is outside its Minimum/Maximum range, so the
+                // range set in InitializeComponent holds every six-character weight text.
                 numericUpDown1.Value = ca.Value;    
             }
         }
@@ -110,6 +113,16 @@ namespace RestTest
             // 
             this.numericUpDown1.DecimalPlaces = 4;
             this.numericUpDown1.Location = new System.Drawing.Point(55, 97);
+            this.numericUpDown1.Maximum = new decimal(new int[] {
+            999999,
+            0,
+            0,
+            0});
+            this.numericUpDown1.Minimum = new decimal(new int[] {
+            99999,
+            0,
+            0,
+            -2147483648});
             this.numericUpDown1.Name = "numericUpDown1";
             this.numericUpDown1.Size = new System.Drawing.Size(120, 20);
             this.numericUpDown1.TabIndex = 3;
@@ -148,7 +161,15 @@ namespace RestTest
             // The port is read from the combo box on every click, so the user can change it
             // between requests.
             scale.Com = comboBox1.Text;
-            scale.askScale("");
+            try
+            {
+                scale.askScale("");
+            }
+            catch (System.Exception ex)
+            {
+                // A missing or busy port is shown, so the user can pick another one.
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }

@@ -112,7 +112,10 @@ namespace RestTest
             }
             catch
             {
-
+                // The failure goes to the caller, and the next request builds the port again
+                // from Com.
+                _serialPort = null;
+                throw;
             }
         }
 
@@ -152,7 +155,7 @@ namespace RestTest
 
         /// <summary>
         /// Opens the port if needed and sends ENQ; the reply arrives later through ZmianaStatusu
-        /// with the posid given here.
+        /// with the posid given here. A port that cannot be opened throws here.
         /// </summary>
         public void askScale(string _posid)
         {
@@ -170,6 +173,8 @@ namespace RestTest
                 }
                 catch
                 {
+                    // A port that is missing or busy is the caller's error, not a silent request.
+                    throw;
                 }
             }
 
@@ -211,11 +216,14 @@ namespace RestTest
                             try
                             {
                                 // Invariant culture makes '.' the decimal separator whatever the
-                                // system locale. Text that does not parse leaves the value at 0.
+                                // system locale.
                                 value = decimal.Parse(text, NumberStyles.Number, CultureInfo.InvariantCulture);
                             }
                             catch
                             {
+                                // Text that does not parse (an overload or unstable marker) is no
+                                // weight: the frame is dropped, nothing is stored or reported.
+                                continue;
                             }
 
                             if (wagaRow != null)
