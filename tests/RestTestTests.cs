@@ -204,6 +204,7 @@ namespace Tests
             string wyj = drukuj(1, T.FiscalDayReport, null);
             Assert.Contains("DailyReport", wyj);
             Assert.DoesNotContain("BLAD", wyj);
+            Assert.False(new FiscalPrinter(drukarka(1, "")).PrintFiscalDayReport());
         }
 
         [Theory]
@@ -276,6 +277,8 @@ namespace Tests
                 Assert.False(Printer.CanPrint(Printer.PrinterTypes.Novitus));
                 Assert.True(Printer.CanPrint(Printer.PrinterTypes.BonowaTxt));
                 Printer.PrintSynchronouslyTypes = "0,2";
+                Assert.True(Printer.CanPrint(Printer.PrinterTypes.Novitus));
+                Printer.PrintSynchronouslyTypes = "";
                 Assert.True(Printer.CanPrint(Printer.PrinterTypes.Novitus));
             }
             finally

@@ -39,14 +39,17 @@ namespace RestTest
             FlagsAndLines.Add(Text);
         }
         /// <summary>
-        /// The daily report is sent whatever initPrinter returns, and the method always reports
-        /// true.
+        /// The daily report is sent only after initPrinter succeeds, and the result is the
+        /// device's answer to it.
         /// </summary>
         public override bool PrintFiscalDayReport()
         {
-            initPrinter();
+            if (!initPrinter())
+            {
+                return false;
+            }
             FP.DailyReportEx();
-            return true;
+            return sprawdzFiskalBlad();
         }
         public override bool initPrinter(int timeout = 0)
         {
@@ -302,12 +305,12 @@ namespace RestTest
                 {
                     CloseParameters.FooterLines.Add(inv.description);
                 }
-                FP.InvoiceClose(CloseParameters);
-                sprawdzFiskalBlad();
-                // The timeout is raised and then immediately restored, so after this the device
-                // keeps its previous value.
+                // The timeout is raised for the close of a long invoice and then restored, so
+                // after this the device keeps its previous value.
                 int b = FP.Timeout;
                 FP.Timeout = 60000;
+                FP.InvoiceClose(CloseParameters);
+                sprawdzFiskalBlad();
                 FP.Timeout = b;
             }
             else

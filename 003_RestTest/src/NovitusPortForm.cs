@@ -28,11 +28,13 @@ namespace RestTest
         }
         public static string getPortConf()
         {
-            NovitusPortForm form = new NovitusPortForm();
-            // Blocks until the form closes; closing via the window frame leaves Res empty, like
-            // cancelling.
-            form.ShowDialog();
-            return form.Res;
+            using (NovitusPortForm form = new NovitusPortForm())
+            {
+                // Blocks until the form closes; closing via the window frame leaves Res empty, like
+                // cancelling.
+                form.ShowDialog();
+                return form.Res;
+            }
         }
         private void button1_Click(object sender, EventArgs e)
         {

@@ -139,9 +139,10 @@ namespace RestTest
 
         public static bool PrintSynchronously(PrinterTypes type)
         {
-            // The setting is a comma-separated list of PrinterTypes numbers, e.g. "1,2"; an entry
-            // that is not an integer makes int.Parse throw.
-            string[] notIn = PrintSynchronouslyTypes.Split(',');
+            // The setting is a comma-separated list of PrinterTypes numbers, e.g. "1,2"; empty
+            // entries (an empty setting means no such types) are skipped, and an entry that is not
+            // an integer makes int.Parse throw.
+            string[] notIn = PrintSynchronouslyTypes.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < notIn.Length; i++)
             {
                 if (int.Parse(notIn[i]) == (int)type)
@@ -215,10 +216,8 @@ namespace RestTest
             bool ret=false;
             if (p1.type == p2.type)
             {
-                // TimeSpan.Seconds is only the seconds part (0-59) and can be negative, so this is
-                // not a true two-second window; e.g. a difference of 1 min 1 s gives 1 and counts
-                // as a duplicate.
-                if ((p1.TS - p2.TS).Seconds < 2)
+                // Tasks sent less than two seconds apart, in either order, count as duplicates.
+                if (Math.Abs((p1.TS - p2.TS).TotalSeconds) < 2)
                 {
                     // If only one doc is null, the next branch dereferences p1.doc and throws.
                     if (p1.doc == null && p2.doc == null)
