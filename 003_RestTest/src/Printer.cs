@@ -702,9 +702,11 @@ namespace RestTest
         public bool PrintShiftReport(FiscalReportInfo raports)
         {
 
-            // The init result is not checked, and the method always returns true, so a failed
-            // shift report is never retried.
-            initPrinter(60000);
+            // A printer that does not start gives false, so the shift report can be retried.
+            if (!initPrinter(60000))
+            {
+                return false;
+            }
             if (raports.headline == null || raports.headline == "")
             {
                 raports.headline = "Raport zmiany ";
@@ -858,8 +860,9 @@ namespace RestTest
                         finishPrintots(raports.waiter, raports.posid, raports.shift);
                     }
                 }
-                // Closes the last block; when the count is an exact multiple of 100 this finishes
-                // a printout that already got finished in the loop.
+                // Closes the last block, unless the count is an exact multiple of 100 and the loop
+                // already finished it.
+                if (el != 0)
                 finishPrintots(raports.waiter, raports.posid, raports.shift);
             }
             //raport godzinowy
