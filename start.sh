@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts RestTest with its stand-ins: the data server and GUS (stubs/Servers, on 127.0.0.1:18080, seeded
-# from 003_RestTest/start-seed.json), the print spooler (stubs/winspool: printer "Bonowa" is the folder
+# from RestTest/start-seed.json), the print spooler (stubs/winspool: printer "Bonowa" is the folder
 # $WINSPOOL_DIR/Bonowa) and the fiscal printer's journal ($OICFP_JOURNAL). The window opens on the X
 # display $XDISPLAY (default :99), an Xvfb started here; e.g. DISPLAY=:99 import -window root shot.png.
 set -euo pipefail
@@ -12,12 +12,12 @@ POS_PORT=18080
 export WINSPOOL_DIR=${WINSPOOL_DIR:-$TOP/run/spool}
 export OICFP_JOURNAL=${OICFP_JOURNAL:-$TOP/run/oicfp-journal.txt}
 XDISPLAY=${XDISPLAY:-:99}
-BIN=003_RestTest/bin/Debug/net48
+BIN=RestTest/bin/Debug/net48
 
 dotnet build RestTest.slnx -nologo -v q -clp:ErrorsOnly
 gcc -shared -fPIC -o "$BIN/libwinspool.Drv.so" stubs/winspool/winspool.c
 mkdir -p "$TOP/run" "$WINSPOOL_DIR/Bonowa"
-cp -n 003_RestTest/dsZamowienia.xml "$BIN/"
+cp -n RestTest/dsZamowienia.xml "$BIN/"
 # The user settings point the program at the stand-ins: Mono reads them from user.config in the folder named
 # after the SHA-1 of the program's file:// address, under $XDG_DATA_HOME.
 export XDG_DATA_HOME=$TOP/run/data
@@ -42,7 +42,7 @@ EOF
 
 PIDS=()
 trap 'kill "${PIDS[@]}" 2>/dev/null || true' EXIT
-mono stubs/Servers/bin/Debug/net48/Servers.exe "$POS_PORT" 003_RestTest/start-seed.json > "$TOP/run/servers.log" 2>&1 &
+mono stubs/Servers/bin/Debug/net48/Servers.exe "$POS_PORT" RestTest/start-seed.json > "$TOP/run/servers.log" 2>&1 &
 PIDS+=($!)
 # the scale's serial line: a pty pair (run/ttyWaga for the program, run/ttyUrzadzenie the scale's side)
 gcc -shared -fPIC -o "$TOP/run/libptyserial.so" stubs/serial/ptyserial.c -ldl

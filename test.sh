@@ -22,7 +22,7 @@ OUT=tests/bin/Debug/net48
 
 # --- spooler stand-in (stubs/winspool) ---
 gcc -shared -fPIC -O2 -o "$RUN/libwinspool.Drv.so" stubs/winspool/winspool.c
-for d in "$OUT" 003_RestTest/bin/Debug/net48 examples/*/bin/Debug/net48; do
+for d in "$OUT" RestTest/bin/Debug/net48 examples/*/bin/Debug/net48; do
     if [ -d "$d" ]; then cp "$RUN/libwinspool.Drv.so" "$d/"; fi
 done
 export WINSPOOL_DIR=$RUN/spool
