@@ -15,9 +15,9 @@ namespace RestTest
 
         public static void runScale()
         {
-            using (ScaleForm Form1 = new ScaleForm())
+            using (ScaleForm form = new ScaleForm())
             {
-                Form1.ShowDialog();
+                form.ShowDialog();
             }
         }
 
@@ -48,7 +48,7 @@ namespace RestTest
             }
         }
 
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void ScaleForm_Load(object sender, System.EventArgs e)
         {
             // Get the names of each available serial port on the system.
             string[] ports = SerialPort.GetPortNames();
@@ -135,8 +135,8 @@ namespace RestTest
             this.Controls.Add(this.button1);
             this.Controls.Add(this.comboBox1);
             this.Name = "ScaleForm";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ScaleForm_FormClosing);
+            this.Load += new System.EventHandler(this.ScaleForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDown1)).EndInit();
             this.ResumeLayout(false);
 
@@ -145,7 +145,7 @@ namespace RestTest
         /// <summary>
         /// The scale is released here, so its events cannot reach the form after closing.
         /// </summary>
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void ScaleForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             scale.close();
             scale = null;
