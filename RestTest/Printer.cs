@@ -73,11 +73,11 @@ namespace RestTest
         public static Printer getPrinter(dsZamowienia.DrukarkiZamowienRow dRow)
         {
             string name = "";
-            if (dRow.Type == 0)
+            if (dRow.Type == (int)PrinterTypes.BonowaTxt)
             {
                 name = dRow.PrinterName;
             }
-            else if (dRow.Type == 1)
+            else if (dRow.Type == (int)PrinterTypes.Novitus)
             {
                 name = dRow.Port;
             }
@@ -88,11 +88,11 @@ namespace RestTest
             }
             if (p == null)
             {
-                if (dRow.Type == 0)
+                if (dRow.Type == (int)PrinterTypes.BonowaTxt)
                 {
                     p = new ReceiptPrinter(dRow);
                 }
-                else if (dRow.Type == 1)
+                else if (dRow.Type == (int)PrinterTypes.Novitus)
                 {
                     p = new FiscalPrinter(dRow);
                 }
@@ -307,7 +307,7 @@ namespace RestTest
                 ret = printInvoice((InvoiceInfo)task.doc); 
             } else if (task.type == PrintoutsTypes.ItemInfo)
             {
-                ret = printItemInfo((ItemPrintInfo)(task.doc));
+                ret = printItemInfo((ItemPrintInfo)task.doc);
             } else if (task.type == PrintoutsTypes.Test)
             {
                 ret = printTest();
@@ -740,7 +740,7 @@ namespace RestTest
                 printLine("Pozycji :" + report.lines + " w tym stornowanych :" + report.stornolines, PrinterAlign.Left, Fonts.B, PrinterStyle.None, 1, 1);
                 printEmptyLine();
                 //zbiorcze raporty
-                string lz = "rodzaj rachunku ".PadRight(20) + "ilość".ToString().PadLeft(10) + "wartość".ToString().PadLeft(10);
+                string lz = "rodzaj rachunku ".PadRight(20) + "ilość".PadLeft(10) + "wartość".PadLeft(10);
 
 
                 printLine(lz, PrinterAlign.Left, Fonts.B, PrinterStyle.None, 1, 1);
@@ -773,7 +773,7 @@ namespace RestTest
                 printEmptyLine();
 
 
-                lz = "Definicja dok".PadRight(20) + "ilość".ToString().PadLeft(10) + "wartość".ToString().PadLeft(10);
+                lz = "Definicja dok".PadRight(20) + "ilość".PadLeft(10) + "wartość".PadLeft(10);
 
 
                 printLine(lz, PrinterAlign.Left, Fonts.B, PrinterStyle.None, 1, 1);
@@ -787,7 +787,7 @@ namespace RestTest
                 }
                 printEmptyLine();
 
-                lz = "forma płatności".PadRight(20) + "ilość".ToString().PadLeft(10) + "wartość".ToString().PadLeft(10);
+                lz = "forma płatności".PadRight(20) + "ilość".PadLeft(10) + "wartość".PadLeft(10);
                 printLine(lz, PrinterAlign.Left, Fonts.B, PrinterStyle.None, 1, 1);
 
                 foreach (ReportLine z in report.payment)
@@ -991,7 +991,7 @@ namespace RestTest
                         RestTest.Properties.Settings.Default.ZamOpisSzerokosc,
                         RestTest.Properties.Settings.Default.ZamLiniaOpisWysokosc);
                 }
-                if (zam.type != 0 && RestTest.Properties.Settings.Default.ZamTypRachunku)
+                if (zam.type != (int)OrderInfo.DocTypes.OPIS && RestTest.Properties.Settings.Default.ZamTypRachunku)
                 {
                     printLine(zam.typeInfo(),
                         (PrinterAlign)Enum.Parse(typeof(PrinterAlign), RestTest.Properties.Settings.Default.ZamTypRachunkuWyrownanie),

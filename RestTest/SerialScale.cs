@@ -167,15 +167,8 @@ namespace RestTest
             }
             else if (!_serialPort.IsOpen)
             {
-                try
-                {
-                    _serialPort.Open();
-                }
-                catch
-                {
-                    // A port that is missing or busy is the caller's error, not a silent request.
-                    throw;
-                }
+                // A port that is missing or busy is the caller's error, not a silent request.
+                _serialPort.Open();
             }
 
             sendHex(ENQ);
