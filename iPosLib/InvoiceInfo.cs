@@ -48,9 +48,6 @@ namespace iPosLib
         public string pos_group { get; set; }
         public int printer { get; set; } // stanowisko wydruków
         public int copies { get; set; } //kopie
-        /// <summary>
-        /// An unlabelled 1 means open, according to the existing comment.
-        /// </summary>
         public int status { get; set; } //status faktury 1-open
         public int year { get; set; }
         public int month { get; set; }

@@ -13,8 +13,7 @@ namespace iPosLib
     public class OrderInfo : IPrintable
     {
         /// <summary>
-        /// Values are stored in the int type field, not as this enum, so the numbers must stay in
-        /// step with typeInfo.
+        /// The values of the int type field; the field holds the number, not the enum.
         /// </summary>
         public enum DocTypes { OPIS = 0, TABLE = 1, CUSTOMER = 2, WORKER = 3 }
 
@@ -48,25 +47,25 @@ namespace iPosLib
         public string remote_id { get; set; }
 
         /// <summary>
-        /// Builds the caption for table (1), delivery (2) or worker (3) orders; any other type,
+        /// Builds the caption for table, delivery (CUSTOMER) or worker orders; any other type,
         /// including OPIS, gives an empty string.
         /// </summary>
         public string typeInfo()
         {
             string d;
-            if (type == 1) // wpisana wartość wyliczenia OPIS TABLE CUSTOMER WORKER
+            if (type == (int)DocTypes.TABLE) // wpisana wartość wyliczenia OPIS TABLE CUSTOMER WORKER
             {
                 d = "Stolik: ";
                 if (table != null)
                     d += table.name;
             }
-            else if (type == 2)
+            else if (type == (int)DocTypes.CUSTOMER)
             {
                 d = "Dostawa: ";
                 if (customer != null)
                     d += customer.name + " " + (customer.address != null ? customer.address.street : "");
             }
-            else if (type == 3)
+            else if (type == (int)DocTypes.WORKER)
             {
                 d = "Pracownik: ";
                 if (worker != null)
