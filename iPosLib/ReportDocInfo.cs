@@ -117,7 +117,7 @@ namespace iPosLib
                 ReportDocInfo row = response.Data;
                 Trace.WriteLine("Otrzymałem odpowiedź " + response.Content, "iPosLib");
                 // The report is stored when the server accepts the PUT, whatever the reply's body.
-                if ((int)response.StatusCode / 100 != 2)
+                if (!response.IsSuccessful)
                 {
                     return null;
                 }
